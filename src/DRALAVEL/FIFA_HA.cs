@@ -45,7 +45,7 @@ namespace DRALAVEL
             else
             {
                 // Tag is cleared only when disabling.
-                SetWindowLong(c.Handle, GWL_STYLE, WS_DISABLED +
+                SetWindowLong(c.Handle, GWL_STYLE, WS_DISABLED |
                   GetWindowLong(c.Handle, GWL_STYLE));
                 c.TabStop = enabled;
                 c.Tag = null;

@@ -48,9 +48,9 @@ namespace FENTETIA
             }
             else
             {
-                // Adding the flag only sets it if it is not already there; calling this twice with
-                // false adds WS_DISABLED twice, and the carry changes other style bits.
-                SetWindowLong(c.Handle, GWL_STYLE, WS_DISABLED + GetWindowLong(c.Handle, GWL_STYLE));
+                // Setting the flag with | leaves it set when it already is, and the other style bits
+                // as they were.
+                SetWindowLong(c.Handle, GWL_STYLE, WS_DISABLED | GetWindowLong(c.Handle, GWL_STYLE));
                 c.TabStop = enabled;
                 // Disabling also clears Tag, so anything stored there is lost and is not brought
                 // back when the control is enabled again.

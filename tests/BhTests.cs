@@ -6,13 +6,12 @@ using System.Text;
 using DRALAVEL;
 using Xunit;
 
-public class BhTests : IDisposable
+public class BhTests : TempFolder
 {
-    readonly string game = Path.Combine(Path.GetTempPath(), "bh-" + Guid.NewGuid().ToString("N"));
+    string game => dir;
 
     public BhTests()
     {
-        Directory.CreateDirectory(game);
         // A BIG archive written by hand: signature, total size (little-endian), count and header
         // size (big-endian), then start, size (big-endian) and name of each entry, then the data.
         string[] names = { "readme.txt", "Data/Players.txt", "data/kits.txt" };
@@ -36,8 +35,6 @@ public class BhTests : IDisposable
             big.Write(Encoding.ASCII.GetBytes(string.Concat(names)));
         }
     }
-
-    public void Dispose() => Directory.Delete(game, true);
 
     string Big => Path.Combine(game, "data0.big");
     string Bh => Path.Combine(game, "data0.bh");

@@ -116,23 +116,21 @@ public class FileTests : TempFolder
         };
         foreach (var copy in copies)
         {
-            string folder = Sub(), source = folder + "\\source.txt", old = folder + "\\old.txt", fresh = folder + "\\new\\fresh.txt";
+            string folder = Sub();
             Directory.CreateDirectory(folder);
-            File.WriteAllText(old, "an older and longer text");
+            File.WriteAllText(folder + "\\old.txt", "an older and longer text");
 
-            File.WriteAllText(source, "mod");
-            File.SetAttributes(source, FileAttributes.ReadOnly);
-            Assert.True(copy.Item1(source, old));
-            Assert.Equal("mod", File.ReadAllText(old));
-            Assert.False(ReadOnly(old));
-            Assert.Equal(copy.Item2, File.Exists(source));
-
-            File.WriteAllText(source, "mod");
-            File.SetAttributes(source, FileAttributes.ReadOnly);
-            Assert.True(copy.Item1(source, fresh));
-            Assert.Equal("mod", File.ReadAllText(fresh));
-            Assert.True(ReadOnly(fresh));
-            Assert.Equal(copy.Item2, File.Exists(source));
+            // Over an existing destination its own attributes stay; a new one takes the source's.
+            foreach (var dest in new[] { Tuple.Create(folder + "\\old.txt", false), Tuple.Create(folder + "\\new\\fresh.txt", true) })
+            {
+                string source = Sub() + ".txt";
+                File.WriteAllText(source, "mod");
+                File.SetAttributes(source, FileAttributes.ReadOnly);
+                Assert.True(copy.Item1(source, dest.Item1));
+                Assert.Equal("mod", File.ReadAllText(dest.Item1));
+                Assert.Equal(dest.Item2, ReadOnly(dest.Item1));
+                Assert.Equal(copy.Item2, File.Exists(source));
+            }
 
             Assert.True(copy.Item1(folder + "\\missing.txt", folder + "\\never.txt"));
             Assert.False(File.Exists(folder + "\\never.txt"));

@@ -51,8 +51,9 @@ namespace Example
 
             foreach (string big in Directory.GetFiles(game, "*.big"))
             {
-                FIFA_HA.rebuildBh(game, Path.ChangeExtension(big, ".bh"), big, copied);
-                Console.WriteLine("rebuilt {0}", Path.ChangeExtension(big, ".bh"));
+                String bh = Path.ChangeExtension(big, ".bh");
+                FIFA_HA.rebuildBh(game, bh, big, copied);
+                Console.WriteLine("rebuilt {0}", bh);
             }
 
             return 0;

@@ -101,6 +101,11 @@ public class FileTests : TempFolder
             string copy = Sub() + "\\bin\\self.exe";
             Assert.True(copySelf(copy));
             Assert.Equal(File.ReadAllBytes(Application.ExecutablePath), File.ReadAllBytes(copy));
+
+            // A folder on the way that is a file can't be made, and nothing is copied.
+            string file = Sub() + ".txt";
+            File.WriteAllText(file, "");
+            Assert.False(copySelf(file + "\\bin\\self.exe"));
         });
     }
 

@@ -343,6 +343,8 @@ namespace DRALAVEL
                         return false;
                     }
                 }
+                else
+                    return false;
             }
             else
             {
@@ -359,7 +361,7 @@ namespace DRALAVEL
                     {
                         Console.WriteLine(ex.Message);
 
-                        return true;
+                        return false;
                     }
                 }
 

@@ -318,8 +318,6 @@ namespace FENTETIA
             //复制当前文件file.exe
             if (File.Exists(Dest) == false)//如果原文件不存在，先创建目录
             {
-                // When CreateFile fails nothing is copied, but the method still reaches the final
-                // return true.
                 if (CreateFile(Dest))
                 {
                     //如果文件不存在
@@ -334,6 +332,8 @@ namespace FENTETIA
                         return false;
                     }
                 }
+                else
+                { return false; }
             }
             else
             {
@@ -352,9 +352,7 @@ namespace FENTETIA
                 catch (Exception ex)
                 {
                     Console.WriteLine(ex.Message);
-                    // When the copy over an existing file throws, this still returns true, unlike
-                    // the branch for a new file, which returns false.
-                    return true;
+                    return false;
                 }
             }
             return true;

@@ -129,10 +129,12 @@ namespace DRALAVEL
                     // The attributes are cleared first so that read-only or hidden files can be
                     // opened for writing. Truncating to zero means shorter new contents leave no
                     // old tail. The saved attributes are put back afterwards.
-                    FileStream fs = new FileStream(Dest, FileMode.OpenOrCreate, FileAccess.Write);
-                    fs.SetLength(0);
-                    fs.Write(Filebyte, 0, Filebyte.Length);
-                    fs.Close();
+                    using (FileStream fs = new FileStream(Dest, FileMode.OpenOrCreate, FileAccess.Write))
+                    {
+                        fs.SetLength(0);
+                        fs.Write(Filebyte, 0, Filebyte.Length);
+                        fs.Close();
+                    }
                     File.SetAttributes(Dest, attr);
                 }
 
@@ -152,9 +154,11 @@ namespace DRALAVEL
                     // Missing parent folders are created before writing.
                     if (CreateFile(Dest))
                     {
-                        FileStream fs = new FileStream(Dest, FileMode.Create, FileAccess.Write);
-                        fs.Write(Filebyte, 0, Filebyte.Length);
-                        fs.Close();
+                        using (FileStream fs = new FileStream(Dest, FileMode.Create, FileAccess.Write))
+                        {
+                            fs.Write(Filebyte, 0, Filebyte.Length);
+                            fs.Close();
+                        }
                     }
                     else
                         return false;

@@ -116,12 +116,14 @@ namespace FENTETIA
                     // Setting attributes to Normal first lets a read-only or hidden file be opened
                     // for writing.
                     File.SetAttributes(Dest, FileAttributes.Normal);
-                    FileStream myFileStream = new FileStream(Dest, FileMode.OpenOrCreate, FileAccess.Write);
-                    // OpenOrCreate keeps the old length, so the file is cut to zero first;
-                    // otherwise a shorter array would leave old bytes at the end.
-                    myFileStream.SetLength(0); //清除原有的数据 
-                    myFileStream.Write(Filebyte, 0, Filebyte.Length);
-                    myFileStream.Close();
+                    using (FileStream myFileStream = new FileStream(Dest, FileMode.OpenOrCreate, FileAccess.Write))
+                    {
+                        // OpenOrCreate keeps the old length, so the file is cut to zero first;
+                        // otherwise a shorter array would leave old bytes at the end.
+                        myFileStream.SetLength(0); //清除原有的数据 
+                        myFileStream.Write(Filebyte, 0, Filebyte.Length);
+                        myFileStream.Close();
+                    }
                     // The saved attributes, such as read-only or hidden, are put back after
                     // writing, so the caller sees the file with its old flags.
                     File.SetAttributes(Dest, testAttributes);
@@ -140,9 +142,11 @@ namespace FENTETIA
                     // is then overwritten.
                     if (CreateFile(Dest))
                     {
-                        FileStream NewFile = new FileStream(Dest, FileMode.Create, FileAccess.Write);//创建目标文件
-                        NewFile.Write(Filebyte, 0, Filebyte.Length);
-                        NewFile.Close();
+                        using (FileStream NewFile = new FileStream(Dest, FileMode.Create, FileAccess.Write))//创建目标文件
+                        {
+                            NewFile.Write(Filebyte, 0, Filebyte.Length);
+                            NewFile.Close();
+                        }
                     }
                     else
                     {

@@ -217,12 +217,12 @@ namespace DRALAVEL
 
         public static Boolean CreateFile(String Dest)
         {
-            string destpath = Path.GetPathRoot(Dest);
+            string destroot = Path.GetPathRoot(Dest);
 
-            String a;
+            String newDir;
             // The search starts after the root, so "C:\a.txt" is created directly. For
             // "C:\x\y\a.txt", the parent "C:\x\y" is created first.
-            int index = Dest.IndexOf('\\', destpath.Length);
+            int index = Dest.IndexOf('\\', destroot.Length);
             if (index == -1)
             {
                 try
@@ -238,9 +238,9 @@ namespace DRALAVEL
             else
             {
                 index = Dest.LastIndexOf('\\');
-                a = Dest.Substring(0, index);
+                newDir = Dest.Substring(0, index);
 
-                if (CreateDir(a))
+                if (CreateDir(newDir))
                 {
 
                     try
@@ -264,13 +264,13 @@ namespace DRALAVEL
 
         public static Boolean CreateDir(String Dest)
         {
-            string destpath;
-            String destdrt;
+            string destroot;
+            String destdir;
             int index;
 
             try
             {
-                destpath = Path.GetPathRoot(Dest);
+                destroot = Path.GetPathRoot(Dest);
             }
             catch (Exception ex)
             {
@@ -281,17 +281,17 @@ namespace DRALAVEL
             // Folders are created one level at a time. For example, "C:\x\y\z" creates "C:\x",
             // then "C:\x\y", then "C:\x\y\z". The search starts after the root so that the root's
             // own backslash is skipped.
-            index = Dest.IndexOf('\\', destpath.Length);
+            index = Dest.IndexOf('\\', destroot.Length);
             if (index == -1)
-                destdrt = Dest;
+                destdir = Dest;
             else
-                destdrt = Dest.Substring(0, index);
+                destdir = Dest.Substring(0, index);
 
             while (true)
             {
                 try
                 {
-                    Directory.CreateDirectory(destdrt);
+                    Directory.CreateDirectory(destdir);
                 }
                 catch (Exception ex)
                 {
@@ -299,22 +299,22 @@ namespace DRALAVEL
                     return false;
                 }
 
-                // The loop stops once destdrt has grown to the whole of Dest.
-                if (destdrt.Length < Dest.Length)
+                // The loop stops once destdir has grown to the whole of Dest.
+                if (destdir.Length < Dest.Length)
                 {
-                    index = Dest.IndexOf('\\', (destdrt.Length + 1));
+                    index = Dest.IndexOf('\\', (destdir.Length + 1));
                     if (index == -1)
-                        if (destdrt.Length == Dest.Length)
+                        if (destdir.Length == Dest.Length)
                         {
                             break;
                         }
                         else
                         {
-                            destdrt = Dest;
+                            destdir = Dest;
                         }
                     else
                     {
-                        destdrt = Dest.Substring(0, index);
+                        destdir = Dest.Substring(0, index);
                     }
 
                 }

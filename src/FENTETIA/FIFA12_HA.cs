@@ -268,12 +268,12 @@ namespace FENTETIA
             // The walk starts at the first folder below the root, for example "D:\a" for
             // "D:\a\b\c".
             int index = Dest.IndexOf('\\', PathRoot.Length);
-            string dest1 = index == -1 ? Dest : Dest.Substring(0, index);
+            string destdir = index == -1 ? Dest : Dest.Substring(0, index);
             while (true)
             {
                 try//这里如果一级一级创建目录需要同一个函数，看是否存在，并创建，处理循环
                 {
-                    Directory.CreateDirectory(dest1);
+                    Directory.CreateDirectory(destdir);
                 }
                 catch (Exception ex)
                 {
@@ -285,15 +285,15 @@ namespace FENTETIA
                 //第一步-》    1.0.0.0
                 //第二步-》    1.0.0.0/cc
                 //第三步-》    1.0.0.0/cc/dd
-                if (dest1.Length < Dest.Length)
+                if (destdir.Length < Dest.Length)
                 {
-                    // Searching from dest1.Length + 1 skips the separator that ends dest1, so the
+                    // Searching from destdir.Length + 1 skips the separator that ends destdir, so the
                     // next level is found, here "D:\a\b".
-                    index = Dest.IndexOf('\\', dest1.Length + 1);
+                    index = Dest.IndexOf('\\', destdir.Length + 1);
                     //因为index是第一个斜杠+1，如果是最后一个文件夹了，就不会找到斜杠，返回-1。这里判定如果当前文件夹和源目录一模一样了，就返回真
                     if (index == -1)
                     {
-                        if (dest1.Length == Dest.Length)
+                        if (destdir.Length == Dest.Length)
                         {
                             return true;
                         }
@@ -301,12 +301,12 @@ namespace FENTETIA
                         {
                             // With no separator left, the next step is the full path, so the last
                             // loop round creates Dest itself and then returns.
-                            dest1 = Dest;
+                            destdir = Dest;
                         }
                     }
                     else
                     {
-                        dest1 = Dest.Substring(0, index);
+                        destdir = Dest.Substring(0, index);
                     }
                 }
                 else

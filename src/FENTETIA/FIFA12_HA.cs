@@ -287,8 +287,8 @@ namespace FENTETIA
                 //第三步-》    1.0.0.0/cc/dd
                 if (destdir.Length < Dest.Length)
                 {
-                    // Searching from destdir.Length + 1 skips the separator that ends destdir, so the
-                    // next level is found, here "D:\a\b".
+                    // Searching from destdir.Length + 1 skips the separator that ends destdir, so
+                    // the next level is found, here "D:\a\b".
                     index = Dest.IndexOf('\\', destdir.Length + 1);
                     //因为index是第一个斜杠+1，如果是最后一个文件夹了，就不会找到斜杠，返回-1。这里判定如果当前文件夹和源目录一模一样了，就返回真
                     if (index == -1)
